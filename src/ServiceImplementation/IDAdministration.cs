@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 using System.ServiceModel;
+using IDManager.DataContracts;
+using IDManager.ServiceContracts;
 
 namespace IDManager.ServiceImplementation
 {
@@ -169,6 +173,115 @@ namespace IDManager.ServiceImplementation
         {
             get { return errorMessage; }
             set { errorMessage = value; }
+        }
+    }
+
+    /// <summary>
+    /// The administration service: adds, revises, removes and lists the counters of the store.
+    /// </summary>
+    public class IDAdministration : IIDAdministration
+    {
+        /// <summary>
+        /// Stores counter with the next free ID and returns that ID.
+        /// </summary>
+        public short AddCounter(CounterInfo counter)
+        {
+            Check(counter);
+            return CounterStore.Use(true, counters =>
+            {
+                if (counters.Any(c => CounterStore.Matches(c, counter.Name, counter.Context)))
+                {
+                    CounterAlreadyExistException fault = new CounterAlreadyExistException();
+                    throw new FaultException<CounterAlreadyExistException>(fault, fault.ErrorMessage);
+                }
+                counter.ID = counters.Count == 0 ? 1 : counters.Max(c => c.ID) + 1;
+                counters.Add(counter);
+                return (short)counter.ID;
+            });
+        }
+
+        /// <summary>
+        /// Replaces the stored counter that oldCounter names with newCounter, keeping its ID.
+        /// </summary>
+        public void ReviseCounter(CounterInfo newCounter, CounterInfo oldCounter)
+        {
+            if (oldCounter == null)
+            {
+                throw CounterStore.InvalidParameters("The counter to revise is missing.");
+            }
+            CounterStore.Use(true, counters =>
+            {
+                CounterInfo stored = CounterStore.Find(counters, oldCounter.Name, oldCounter.Context);
+                Check(newCounter);
+                if (counters.Any(c => c != stored && CounterStore.Matches(c, newCounter.Name, newCounter.Context)))
+                {
+                    throw CounterStore.InvalidParameters("Another counter has that name and context.");
+                }
+                newCounter.ID = stored.ID;
+                counters[counters.IndexOf(stored)] = newCounter;
+                return true;
+            });
+        }
+
+        /// <summary>
+        /// Removes the counter with this name and context from the store.
+        /// </summary>
+        public void NullifyCounter(string name, NameValuePair[] context)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                throw CounterStore.InvalidParameters("The counter's name is missing.");
+            }
+            CounterStore.Use(true, counters => counters.Remove(CounterStore.Find(counters, name, context)));
+        }
+
+        /// <summary>
+        /// Every counter with this name (any when it is empty) whose context holds each given pair.
+        /// </summary>
+        public CounterInfo[] GetCounters(string name, NameValuePair[] context)
+        {
+            return CounterStore.Use(false, counters => counters
+                .Where(c => (string.IsNullOrEmpty(name) || c.Name == name) && CounterStore.Holds(c.Context, context))
+                .ToArray());
+        }
+
+        /// <summary>
+        /// The checks that a counter must pass to be added or to replace another.
+        /// </summary>
+        private static void Check(CounterInfo counter)
+        {
+            if (counter == null || string.IsNullOrEmpty(counter.Name))
+            {
+                throw CounterStore.InvalidParameters("The counter or its name is missing.");
+            }
+            if (counter.IncrementalComponents == null || counter.IncrementalComponents.Length == 0)
+            {
+                throw CounterStore.InvalidParameters("The counter has no incremental component.");
+            }
+            foreach (IncrementalComponent part in counter.IncrementalComponents)
+            {
+                if (string.IsNullOrEmpty(part.StartValue) || string.IsNullOrEmpty(part.EndValue))
+                {
+                    throw CounterStore.InvalidParameters("An incremental component has no start or end value.");
+                }
+                int type = StrUtil.GetType(part.StartValue);
+                if (type == 0 || StrUtil.GetType(part.EndValue) == 0)
+                {
+                    throw CounterStore.InvalidParameters(new InvalidIncrementalCompoment().ErrorMessage);
+                }
+                if (type != StrUtil.GetType(part.EndValue))
+                {
+                    throw CounterStore.InvalidParameters("An incremental component's start and end values are of different kinds.");
+                }
+                if (StrUtil.StrCom(part.StartValue, part.EndValue) > 0)
+                {
+                    throw CounterStore.InvalidParameters("An incremental component's start value is above its end value.");
+                }
+                if (part.Step < 1)
+                {
+                    throw CounterStore.InvalidParameters("An incremental component's step is below 1.");
+                }
+            }
         }
     }
 }
