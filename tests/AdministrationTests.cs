@@ -48,8 +48,10 @@ namespace IDManager.Tests
             Assert.Equal(1, _admin.AddCounter(Counter("Invoice", "Year", "2026", "Shop", "1")));
             Assert.Equal(2, _admin.AddCounter(Counter("Invoice", "Year", "2026")));
             Assert.Throws<FaultException<CounterAlreadyExistException>>(() => _admin.AddCounter(Counter("Invoice", "Shop", "1", "Year", "2026")));
+            CounterInfo noContext = Counter("Order");
+            noContext.Context = null;
             Assert.Equal(3, _admin.AddCounter(Counter("Order")));
-            Assert.Throws<FaultException<CounterAlreadyExistException>>(() => _admin.AddCounter(Counter("Order")));
+            Assert.Throws<FaultException<CounterAlreadyExistException>>(() => _admin.AddCounter(noContext));
         }
 
         [Fact]
