@@ -10,6 +10,33 @@ using IDManager.DataContracts;
 namespace IDManager.ServiceImplementation
 {
     /// <summary>
+    /// A stored counter with the IDs released to it, which wait to be handed out again, the first
+    /// released first.
+    /// </summary>
+    [Serializable()]
+    [System.Xml.Serialization.XmlType]
+    public class StoredCounter
+    {
+        private CounterInfo _Counter;
+
+        [System.Xml.Serialization.XmlElement]
+        public CounterInfo Counter
+        {
+            get { return _Counter; }
+            set { _Counter = value; }
+        }
+
+        private List<string> _ReleasedValues = new List<string>();
+
+        [System.Xml.Serialization.XmlElement]
+        public List<string> ReleasedValues
+        {
+            get { return _ReleasedValues; }
+            set { _ReleasedValues = value; }
+        }
+    }
+
+    /// <summary>
     /// Keeps the counters in one XML file, at the path of the CounterStorePath app setting (a
     /// relative path is taken from the working folder). Every call loads the file and every change
     /// saves it, all under one lock, so two calls at once never issue the same ID.
@@ -17,23 +44,23 @@ namespace IDManager.ServiceImplementation
     public static class CounterStore
     {
         private static readonly object _lock = new object();
-        private static readonly XmlSerializer _serializer = new XmlSerializer(typeof(List<CounterInfo>));
+        private static readonly XmlSerializer _serializer = new XmlSerializer(typeof(List<StoredCounter>));
 
         /// <summary>
         /// Runs action on the stored counters under the lock; when save is true the list it leaves
         /// is written back. A fault thrown by action leaves the file as it was.
         /// </summary>
-        public static T Use<T>(bool save, Func<List<CounterInfo>, T> action)
+        public static T Use<T>(bool save, Func<List<StoredCounter>, T> action)
         {
             lock (_lock)
             {
                 string path = Path.GetFullPath(ConfigurationManager.AppSettings["CounterStorePath"]);
-                List<CounterInfo> counters = new List<CounterInfo>();
+                List<StoredCounter> counters = new List<StoredCounter>();
                 if (File.Exists(path))
                 {
                     using (FileStream stream = File.OpenRead(path))
                     {
-                        counters = (List<CounterInfo>)_serializer.Deserialize(stream);
+                        counters = (List<StoredCounter>)_serializer.Deserialize(stream);
                     }
                 }
                 T result = action(counters);
@@ -68,9 +95,9 @@ namespace IDManager.ServiceImplementation
         /// <summary>
         /// The stored counter with this name and context; CounterDoesntExistException when none.
         /// </summary>
-        public static CounterInfo Find(List<CounterInfo> counters, string name, NameValuePair[] context)
+        public static StoredCounter Find(List<StoredCounter> counters, string name, NameValuePair[] context)
         {
-            CounterInfo counter = counters.FirstOrDefault(c => Matches(c, name, context));
+            StoredCounter counter = counters.FirstOrDefault(c => Matches(c.Counter, name, context));
             if (counter == null)
             {
                 CounterDoesntExistException fault = new CounterDoesntExistException();

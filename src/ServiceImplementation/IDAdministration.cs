@@ -189,13 +189,15 @@ namespace IDManager.ServiceImplementation
             Check(counter);
             return CounterStore.Use(true, counters =>
             {
-                if (counters.Any(c => CounterStore.Matches(c, counter.Name, counter.Context)))
+                if (counters.Any(c => CounterStore.Matches(c.Counter, counter.Name, counter.Context)))
                 {
                     CounterAlreadyExistException fault = new CounterAlreadyExistException();
                     throw new FaultException<CounterAlreadyExistException>(fault, fault.ErrorMessage);
                 }
-                counter.ID = counters.Count == 0 ? 1 : counters.Max(c => c.ID) + 1;
-                counters.Add(counter);
+                counter.ID = counters.Count == 0 ? 1 : counters.Max(c => c.Counter.ID) + 1;
+                StoredCounter stored = new StoredCounter();
+                stored.Counter = counter;
+                counters.Add(stored);
                 return (short)counter.ID;
             });
         }
@@ -211,20 +213,20 @@ namespace IDManager.ServiceImplementation
             }
             CounterStore.Use(true, counters =>
             {
-                CounterInfo stored = CounterStore.Find(counters, oldCounter.Name, oldCounter.Context);
+                StoredCounter stored = CounterStore.Find(counters, oldCounter.Name, oldCounter.Context);
                 Check(newCounter);
-                if (counters.Any(c => c != stored && CounterStore.Matches(c, newCounter.Name, newCounter.Context)))
+                if (counters.Any(c => c != stored && CounterStore.Matches(c.Counter, newCounter.Name, newCounter.Context)))
                 {
                     throw CounterStore.InvalidParameters("Another counter has that name and context.");
                 }
-                newCounter.ID = stored.ID;
-                counters[counters.IndexOf(stored)] = newCounter;
+                newCounter.ID = stored.Counter.ID;
+                stored.Counter = newCounter;
                 return true;
             });
         }
 
         /// <summary>
-        /// Removes the counter with this name and context from the store.
+        /// Removes the counter with this name and context from the store, with its released IDs.
         /// </summary>
         public void NullifyCounter(string name, NameValuePair[] context)
         {
@@ -241,6 +243,7 @@ namespace IDManager.ServiceImplementation
         public CounterInfo[] GetCounters(string name, NameValuePair[] context)
         {
             return CounterStore.Use(false, counters => counters
+                .Select(c => c.Counter)
                 .Where(c => (string.IsNullOrEmpty(name) || c.Name == name) && CounterStore.Holds(c.Context, context))
                 .ToArray());
         }
