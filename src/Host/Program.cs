@@ -13,7 +13,8 @@ namespace IDManager.Host
         {
             ServiceHost[] hosts = new ServiceHost[]
             {
-                new ServiceHost(typeof(IDManager.ServiceImplementation.IDAdministration))
+                new ServiceHost(typeof(IDManager.ServiceImplementation.IDAdministration)),
+                new ServiceHost(typeof(IDManager.ServiceImplementation.IDManager))
             };
             foreach (ServiceHost host in hosts)
             {
