@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.ServiceModel;
+using IDManager.DataContracts;
 using IDManager.ServiceContracts;
 using IDManager.ServiceImplementation;
 using Xunit;
@@ -9,8 +10,8 @@ using Xunit;
 namespace IDManager.Tests
 {
     /// <summary>
-    /// Starts the built program as the README does, in a new working folder, and calls it over
-    /// HTTP.
+    /// Starts the built program as the README does, in a new working folder, and calls both
+    /// services over HTTP.
     /// </summary>
     public class HostTests
     {
@@ -44,14 +45,18 @@ namespace IDManager.Tests
         }
 
         [Fact]
-        public void HostServesAdministrationOverHttpAndKeepsCountersAcrossARestart()
+        public void HostServesBothServicesOverHttpAndKeepsTheStoreAcrossARestart()
         {
             List<string> addresses = new List<string>();
             Process process = Start(addresses);
             IIDAdministration admin = new ChannelFactory<IIDAdministration>(new BasicHttpBinding(), addresses[0]).CreateChannel();
+            IIDManager ids = new ChannelFactory<IIDManager>(new BasicHttpBinding(), addresses[1]).CreateChannel();
+            CounterInfo counter = AdministrationTests.Counter("Invoice", "Year", "2026");
+            counter.CanReleaseID = true;
             try
             {
-                Assert.Equal(1, admin.AddCounter(AdministrationTests.Counter("Invoice", "Year", "2026")));
+                Assert.Equal(1, admin.AddCounter(counter));
+                Assert.Equal("001", ids.GetNextID("Invoice", counter.Context));
                 FaultException<CounterAlreadyExistException> fault = Assert.Throws<FaultException<CounterAlreadyExistException>>(() => admin.AddCounter(AdministrationTests.Counter("Invoice", "Year", "2026")));
                 Assert.Equal("Counter Already Exist !", fault.Detail.ErrorMessage);
             }
@@ -63,6 +68,10 @@ namespace IDManager.Tests
             try
             {
                 Assert.Equal("Invoice", Assert.Single(admin.GetCounters("", null)).Name);
+                Assert.Equal("002", ids.ShowNextID("Invoice", counter.Context));
+                ids.ReleaseID("Invoice", counter.Context, "001");
+                Assert.Equal("001", ids.GetNextID("Invoice", counter.Context));
+                Assert.Throws<FaultException<CounterDoesntExistException>>(() => ids.GetNextID("Order", null));
             }
             finally
             {
