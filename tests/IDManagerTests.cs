@@ -102,6 +102,12 @@ namespace IDManager.Tests
             Assert.Equal(new[] { "TA10", "TA08", "TB08" }, Draw(3));
         }
 
+        [Fact]
+        public void StrSubReadsTheMissingHighLettersOfTheShorterValueAsA()
+        {
+            Assert.Equal(1, StrUtil.StrSub("BA", "Z"));
+        }
+
         [Theory]
         [InlineData("XA10")]
         [InlineData("TA09")]

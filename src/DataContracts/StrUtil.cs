@@ -161,7 +161,7 @@ namespace IDManager.DataContracts
             {
                 for (int i = 0; i < c - d; i++)
                 {
-                    sSmall.Add((byte)0);
+                    sSmall.Add(_low);
                 }
             }
             else if (d > c)
