@@ -16,7 +16,7 @@ namespace IDManager.DataContracts
         /// <summary>
         /// Number base, 26.
         /// </summary>
-        private const byte _pas = _high - _low + 1;
+        private const byte _base = _high - _low + 1;
 
 
         /// <summary>
@@ -31,18 +31,18 @@ namespace IDManager.DataContracts
             str = str.ToUpper();
 
             int tValue = value;
-            int pos = 0;
+            int digit = 0;
             List<byte> sVal = new List<byte>();
 
             // Splits value into base-26 digits, least significant first; for 27 this gives [1, 1],
             // which is "BB" in letters.
             do
             {
-                pos = tValue % _pas;
-                tValue /= _pas;
-                sVal.Add((byte)pos);
+                digit = tValue % _base;
+                tValue /= _base;
+                sVal.Add((byte)digit);
             }
-            while (tValue >= _pas);
+            while (tValue >= _base);
 
             if (tValue != 0)
             {
@@ -173,14 +173,14 @@ namespace IDManager.DataContracts
             }
             // Double accumulator keeps long strings from overflowing int before the final cast;
             // for "BA" minus "AZ" it is (0 - 25) + (1 - 0) * 26 = 1.
-            double baza = 1;
-            double aux = 0;
+            double placeValue = 1;
+            double difference = 0;
             for (int i = 0; i < sBig.Count; i++)
             {
-                aux += (sBig[i] - sSmall[i]) * baza;
-                baza *= _pas;
+                difference += (sBig[i] - sSmall[i]) * placeValue;
+                placeValue *= _base;
             }
-            return (int)aux;
+            return (int)difference;
         }
 
         /// <summary>
