@@ -30,7 +30,6 @@ namespace IDManager.DataContracts
             // Uppercasing first lets lowercase input use the same A to Z range.
             str = str.ToUpper();
 
-            int tValue = value;
             int digit = 0;
             List<byte> sVal = new List<byte>();
 
@@ -38,22 +37,21 @@ namespace IDManager.DataContracts
             // which is "BB" in letters.
             do
             {
-                digit = tValue % _base;
-                tValue /= _base;
+                digit = value % _base;
+                value /= _base;
                 sVal.Add((byte)digit);
             }
-            while (tValue >= _base);
+            while (value >= _base);
 
-            if (tValue != 0)
+            if (value != 0)
             {
-                sVal.Add((byte)tValue);
+                sVal.Add((byte)value);
             }
 
             List<byte> sStr = new List<byte>();
             // Letters keep their ASCII codes here and are shifted into A to Z only through the
             // checks below.
-            byte[] _bytes = System.Text.Encoding.ASCII.GetBytes(str);
-            foreach (byte b in _bytes)
+            foreach (byte b in System.Text.Encoding.ASCII.GetBytes(str))
             {
                 sStr.Add(b);
             }
@@ -66,14 +64,14 @@ namespace IDManager.DataContracts
             {
                 for (int i = 0; i < c - d; i++)
                 {
-                    sVal.Add((byte)0);
+                    sVal.Add(0);
                 }
             }
             else if (d > c)
             {
                 for (int i = 0; i < d - c; i++)
                 {
-                    sStr.Add((byte)0);
+                    sStr.Add(0);
                 }
             }
 
@@ -93,7 +91,7 @@ namespace IDManager.DataContracts
                         add = (add - (_high - _low) - 1);
                         overflow++;
                     }
-                    res.Add((byte)(add));
+                    res.Add((byte)add);
                 }
                 else
                 {
@@ -138,17 +136,13 @@ namespace IDManager.DataContracts
             if (StrCom(s1, s2) < 0)
                 return -1;
 
-            byte[] _bytes;
-
             List<byte> sBig = new List<byte>();
             List<byte> sSmall = new List<byte>();
-            _bytes = System.Text.Encoding.ASCII.GetBytes(s1);
-            foreach(byte b in _bytes)
+            foreach(byte b in System.Text.Encoding.ASCII.GetBytes(s1))
             {
                 sBig.Add(b);
             }
-            _bytes = System.Text.Encoding.ASCII.GetBytes(s2);
-            foreach (byte b in _bytes)
+            foreach (byte b in System.Text.Encoding.ASCII.GetBytes(s2))
             {
                 sSmall.Add(b);
             }
@@ -168,7 +162,7 @@ namespace IDManager.DataContracts
             {
                 for (int i = 0; i < d - c; i++)
                 {
-                    sBig.Add((byte)0);
+                    sBig.Add(0);
                 }
             }
             // Double accumulator keeps long strings from overflowing int before the final cast;
